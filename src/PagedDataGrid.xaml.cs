@@ -100,7 +100,7 @@ namespace PagedDataGridControls
           "AllRowCount",                 // 属性名
           typeof(int),             // 属性类型
           typeof(PagedDataGrid),   // 属性拥有者
-          new UIPropertyMetadata(null));
+          new UIPropertyMetadata(0));
 
         /// <summary>
         /// 分页大小
