@@ -166,17 +166,6 @@ namespace PagedDataGridControls
                             AllPosition += 1;
                     this.txtPageCount.Text = AllPosition.ToString();
 
-                    // An empty table leaves CurrentPosition unchanged and shows no rows.
-                    if (AllRowCount > 0)
-                    {
-                        //重新绘制数据
-                        CurrentPosition = 1;
-                        // Selection is set before the items are rebuilt, so the selection change
-                        // fired here does not come from the new item list; the list is cleared
-                        // straight after.
-                        comboGoTo.SelectedIndex = 0;
-                    }
-
                     // One item per page, holding the page number as an int;
                     // comboGoTo_SelectionChanged parses it back.
                     comboGoTo.Items.Clear();
@@ -185,6 +174,16 @@ namespace PagedDataGridControls
                         ComboBoxItem item = new ComboBoxItem();
                         item.Content = i;
                         comboGoTo.Items.Add(item);
+                    }
+
+                    // An empty table leaves CurrentPosition unchanged and shows no rows.
+                    if (AllRowCount > 0)
+                    {
+                        //重新绘制数据
+                        CurrentPosition = 1;
+                        // Selecting the rebuilt list's first item draws page 1 through
+                        // comboGoTo_SelectionChanged.
+                        comboGoTo.SelectedIndex = 0;
                     }
                 }
                 catch (Exception ex)
@@ -214,7 +213,7 @@ namespace PagedDataGridControls
         /// </summary>
         public void ResetMyDataSource()
         {
-            this.dataGrid = null;
+            this.dataGrid.DataContext = null;
         }
 
         #region 定义分页控件
