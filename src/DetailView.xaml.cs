@@ -103,7 +103,7 @@ namespace PagedDataGridControls
         /// </summary>
         public int DetailImageWidth
         {
-            // Registered with default 480, but image width comes from ActualWidth - 120 instead.
+            // Width in pixels of each image.
             get { return (int)GetValue(DetailImageWidthProperty); }
             set { SetValue(DetailImageWidthProperty, value); }
         }
@@ -181,9 +181,7 @@ namespace PagedDataGridControls
                         img.EndInit();
 
                         Image imgControl = new Image();
-                        // Width tracks the panel's width at the moment of selection, so it can be
-                        // zero or negative before layout, and a later resize does not change it.
-                        imgControl.Width = this.ActualWidth - 120;
+                        imgControl.Width = this.DetailImageWidth;
                         imgControl.Height = this.DetailImageHeight;
                         imgControl.Stretch = Stretch.Fill;
                         imgControl.Source = img;
