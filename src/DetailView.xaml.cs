@@ -42,7 +42,7 @@ namespace PagedDataGridControls
         public static readonly DependencyProperty DetailHeaderWidthProperty = DependencyProperty.Register(
           "DetailHeaderWidth",                 // 属性名
           typeof(int),             // 属性类型
-          typeof(PagedDataGrid),   // 属性拥有者
+          typeof(DetailView),   // 属性拥有者
           new UIPropertyMetadata(100));
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace PagedDataGridControls
         public static readonly DependencyProperty MinDetailContentWidthProperty = DependencyProperty.Register(
           "MinDetailContentWidth",                 // 属性名
           typeof(int),             // 属性类型
-          typeof(PagedDataGrid),   // 属性拥有者
+          typeof(DetailView),   // 属性拥有者
           new UIPropertyMetadata(300));
 
 
@@ -74,7 +74,7 @@ namespace PagedDataGridControls
         public static readonly DependencyProperty MaxDetailContentWidthProperty = DependencyProperty.Register(
           "MaxDetailContentWidth",                 // 属性名
           typeof(int),             // 属性类型
-          typeof(PagedDataGrid),   // 属性拥有者
+          typeof(DetailView),   // 属性拥有者
           new UIPropertyMetadata(500));
 
 
@@ -95,7 +95,7 @@ namespace PagedDataGridControls
         public static readonly DependencyProperty DetailContentHeightProperty = DependencyProperty.Register(
           "DetailContentHeight",                 // 属性名
           typeof(int),             // 属性类型
-          typeof(PagedDataGrid),   // 属性拥有者
+          typeof(DetailView),   // 属性拥有者
           new UIPropertyMetadata(150));
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace PagedDataGridControls
         public static readonly DependencyProperty DetailImageWidthProperty = DependencyProperty.Register(
           "DetailImageWidth",                 // 属性名
           typeof(int),             // 属性类型
-          typeof(PagedDataGrid),   // 属性拥有者
+          typeof(DetailView),   // 属性拥有者
           new UIPropertyMetadata(480));
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace PagedDataGridControls
         public static readonly DependencyProperty DetailImageHeightProperty = DependencyProperty.Register(
           "DetailImageHeight",                 // 属性名
           typeof(int),             // 属性类型
-          typeof(PagedDataGrid),   // 属性拥有者
+          typeof(DetailView),   // 属性拥有者
           new UIPropertyMetadata(360));
 
 
