@@ -176,11 +176,11 @@ namespace PagedDataGridControls
                         comboGoTo.Items.Add(item);
                     }
 
-                    // An empty table leaves CurrentPosition unchanged and shows no rows.
+                    // An empty table shows no rows; page 1 keeps every navigation button disabled.
+                    CurrentPosition = 1;
                     if (AllRowCount > 0)
                     {
                         //重新绘制数据
-                        CurrentPosition = 1;
                         // Selecting the rebuilt list's first item draws page 1 through
                         // comboGoTo_SelectionChanged.
                         comboGoTo.SelectedIndex = 0;
