@@ -176,7 +176,7 @@ namespace PagedDataGridControls
                         comboGoTo.Items.Add(item);
                     }
 
-                    // An empty table shows no rows; page 1 keeps every navigation button disabled.
+                    // An empty table draws no page; page 1 keeps every navigation button disabled.
                     CurrentPosition = 1;
                     if (AllRowCount > 0)
                     {
